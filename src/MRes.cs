@@ -39,6 +39,48 @@ namespace telvanor
             }
         }
 	
+	    public static string _100 {
+            get {
+                return ResourceManager.GetString("_100", resourceCulture);
+            }
+        }
+	
+	    public static string _115 {
+            get {
+                return ResourceManager.GetString("_115", resourceCulture);
+            }
+        }
+	
+	    public static string _22 {
+            get {
+                return ResourceManager.GetString("_22", resourceCulture);
+            }
+        }
+	
+	    public static string _25 {
+            get {
+                return ResourceManager.GetString("_25", resourceCulture);
+            }
+        }
+	
+	    public static string _31 {
+            get {
+                return ResourceManager.GetString("_31", resourceCulture);
+            }
+        }
+	
+	    public static string _33 {
+            get {
+                return ResourceManager.GetString("_33", resourceCulture);
+            }
+        }
+	
+	    public static string _67_format {
+            get {
+                return ResourceManager.GetString("_67_format", resourceCulture);
+            }
+        }
+	
 	    public static string ABOUT {
             get {
                 return ResourceManager.GetString("ABOUT", resourceCulture);
@@ -99,9 +141,21 @@ namespace telvanor
             }
         }
 	
+	    public static string catChar {
+            get {
+                return ResourceManager.GetString("catChar", resourceCulture);
+            }
+        }
+	
 	    public static string DBACK {
             get {
                 return ResourceManager.GetString("DBACK", resourceCulture);
+            }
+        }
+	
+	    public static string default_definfo_file {
+            get {
+                return ResourceManager.GetString("default_definfo_file", resourceCulture);
             }
         }
 	
@@ -144,6 +198,12 @@ namespace telvanor
 	    public static string LEVELS {
             get {
                 return ResourceManager.GetString("LEVELS", resourceCulture);
+            }
+        }
+	
+	    public static string LOOSE {
+            get {
+                return ResourceManager.GetString("LOOSE", resourceCulture);
             }
         }
 	
@@ -225,6 +285,12 @@ namespace telvanor
             }
         }
 	
+	    public static string sliceChar {
+            get {
+                return ResourceManager.GetString("sliceChar", resourceCulture);
+            }
+        }
+	
 	    public static string SOLVED {
             get {
                 return ResourceManager.GetString("SOLVED", resourceCulture);
@@ -237,6 +303,18 @@ namespace telvanor
             }
         }
 	
+	    public static string splitParam1 {
+            get {
+                return ResourceManager.GetString("splitParam1", resourceCulture);
+            }
+        }
+	
+	    public static string splitParam2 {
+            get {
+                return ResourceManager.GetString("splitParam2", resourceCulture);
+            }
+        }
+	
 	    public static string TRYOURGAMES {
             get {
                 return ResourceManager.GetString("TRYOURGAMES", resourceCulture);
@@ -246,6 +324,12 @@ namespace telvanor
 	    public static string UNDO {
             get {
                 return ResourceManager.GetString("UNDO", resourceCulture);
+            }
+        }
+	
+	    public static string WIN {
+            get {
+                return ResourceManager.GetString("WIN", resourceCulture);
             }
         }
 	

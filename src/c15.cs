@@ -27,7 +27,7 @@ namespace telvanor
 		private Grid bGrid;
 		private ND nd; 
 		private bool iSloadIt=false;			
-		private mMenu menu;
+		private MyMenu menu;
 		string c, g, k;
 		private BoardsList BL;
 		private Border Quest, smsg;
@@ -344,7 +344,7 @@ namespace telvanor
 						this.container.UpdateLayout();
 					}			
 				if (menu!=null)
-					menu.ResizeElements(this.LayoutGrid.ColumnDefinitions[1].ActualWidth, this.LayoutGrid.RowDefinitions[1].ActualHeight);
+					menu.SetSize(this.LayoutGrid.ColumnDefinitions[1].ActualWidth, this.LayoutGrid.RowDefinitions[1].ActualHeight);
 			}));
 			
 		}
@@ -408,19 +408,19 @@ namespace telvanor
 			var a=param as MainPage;			
 			a.Dispatcher.BeginInvoke(new System.Action(() =>
 			{
-				a.menu=new mMenu(a.LayoutGrid.ColumnDefinitions[1].ActualWidth,	
+				a.menu=new MyMenu(a.LayoutGrid.ColumnDefinitions[1].ActualWidth,	
 								 a.LayoutGrid.RowDefinitions[1].ActualHeight);
 				
 				a.LayoutGrid.Children.Add(a.menu); Grid.SetRow(a.menu, 1); Grid.SetColumn(a.menu, 1);
 				
 				for(int i=0;i<a.RL.Count;i++)
 				{
-					a.menu.Add(a.RL[i]);
+					a.menu.AddNewItem(a.RL[i]);
 				}
 										
-				a.menu.lb.Loaded+=a.lb_Loaded;
+				a.menu.menuView.Loaded+=a.lb_Loaded;
 				
-				a.menu.mHandler+=a.OnMenuSelected;
+				a.menu.OnCliсked+=a.OnMenuSelected;
 			}));
 		}
 		private void ShowMenu(int start,List<MenuItemT> RL,string special="")
@@ -484,7 +484,7 @@ namespace telvanor
 				l=1;
 			}
 			
-			this.menu.SetSelectItem(l);
+			this.menu.ScrollIndex(l);
 
 			this.Load(false);
 			
@@ -933,6 +933,7 @@ namespace telvanor
 			if (Quest != null)
 			{
 				ExitHelp();
+				e.Cancel = true;
 				return;
 			}
 

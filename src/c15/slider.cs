@@ -571,7 +571,7 @@ namespace telvanor
             {
                 for ( j = 0; j < cols; j++ )
                 {
-                    ms.AppendFormat("Board{0}{1}={2} {3} {4}\n",i,j,
+                    ms.AppendFormat("Board{0}{1}={2}\nBtard{0}{1}={3}\nBnard{0}{1}={4}\n",i,j,
                                     board[i,j].bg,board[i,j].tile,board[i,j].tiles);
 
                 }

@@ -24,14 +24,14 @@ namespace telvanor
             pSet = s;
             pImg = im;
  
-            imgBG.Source = pImage;
+            image1.Source = pImage;
             if(s!=null) 
             {
-                tblText.Text = s.description[0];}
+                textBlock1.Text = s.description[0];}
             else{
-                tblText.Text = n;
+                textBlock1.Text = n;
             }
-            tblMoves.Text=Moves;
+            textBlock2.Text=Moves;
             if (Accessible)
             {
                 Opacity = 1.0;
