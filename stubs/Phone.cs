@@ -93,6 +93,10 @@ namespace Microsoft.Phone.Controls
     {
         public double ItemHeight { get; set; } = double.NaN;
         public double ItemWidth { get; set; } = double.NaN;
+        internal override Size ChildRoom(FrameworkElement child)
+        {
+            return new Size(double.IsNaN(ItemWidth) ? ActualWidth : ItemWidth, double.IsNaN(ItemHeight) ? ActualHeight : ItemHeight);
+        }
     }
 
     public sealed class PinchGestureEventArgs : System.Windows.Input.GestureEventArgs
