@@ -116,8 +116,6 @@ namespace System.Windows.Controls
     public class Control : FrameworkElement
     {
         public Brush Background { get; set; }
-        public Brush Foreground { get; set; }
-        public double FontSize { get; set; }
     }
 
     [ContentProperty("Content")]
@@ -138,20 +136,20 @@ namespace System.Windows.Controls
     public class Button : ContentControl
     {
         public event RoutedEventHandler Click;
-        internal override void RaiseTap(UIElement source)
+        internal override void RaiseTap()
         {
-            base.RaiseTap(source);
-            if (Click != null) Click(this, new RoutedEventArgs { OriginalSource = source });
+            base.RaiseTap();
+            if (Click != null) Click(this, new RoutedEventArgs());
         }
     }
 
     public sealed class CheckBox : Button
     {
         public bool? IsChecked { get; set; } = false;
-        internal override void RaiseTap(UIElement source)
+        internal override void RaiseTap()
         {
             IsChecked = IsChecked != true;
-            base.RaiseTap(source);
+            base.RaiseTap();
         }
         internal override string Shown() { return (IsChecked == true ? "[x] " : "[ ] ") + base.Shown(); }
     }

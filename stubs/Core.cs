@@ -77,10 +77,7 @@ namespace System.Windows
         public PropertyPath(object path) { Path = path; }
     }
 
-    public class RoutedEventArgs : EventArgs
-    {
-        public object OriginalSource { get; internal set; }
-    }
+    public class RoutedEventArgs : EventArgs { }
     public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
 
     public sealed class SizeChangedEventArgs : RoutedEventArgs
@@ -106,12 +103,12 @@ namespace System.Windows
         internal FrameworkElement Parent;
 
         // The user's finger on this element: what the phone raises on it as the tap passes up.
-        internal virtual void RaiseTap(UIElement source)
+        internal virtual void RaiseTap()
         {
-            if (ManipulationStarted != null) ManipulationStarted(this, new Input.ManipulationStartedEventArgs { OriginalSource = source });
-            if (ManipulationCompleted != null) ManipulationCompleted(this, new Input.ManipulationCompletedEventArgs { OriginalSource = source, TotalManipulation = new Input.ManipulationDelta() });
-            if (MouseLeftButtonDown != null) MouseLeftButtonDown(this, new Input.MouseButtonEventArgs { OriginalSource = source });
-            if (Tap != null) Tap(this, new Input.GestureEventArgs { OriginalSource = source });
+            if (ManipulationStarted != null) ManipulationStarted(this, new Input.ManipulationStartedEventArgs());
+            if (ManipulationCompleted != null) ManipulationCompleted(this, new Input.ManipulationCompletedEventArgs { TotalManipulation = new Input.ManipulationDelta() });
+            if (MouseLeftButtonDown != null) MouseLeftButtonDown(this, new Input.MouseButtonEventArgs());
+            if (Tap != null) Tap(this, new Input.GestureEventArgs());
         }
     }
 
@@ -189,7 +186,7 @@ namespace System.Windows
             string name = s.Substring(0, i);
             var asm = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == name);
             Stream stream = asm == null ? null : asm.GetManifestResourceStream(s.Substring(i + ";component/".Length));
-            return stream == null ? null : new StreamResourceInfo(stream, null);
+            return stream == null ? null : new StreamResourceInfo(stream);
         }
 
         public static void LoadComponent(object component, Uri uri)
@@ -206,8 +203,7 @@ namespace System.Windows.Resources
     public sealed class StreamResourceInfo
     {
         public Stream Stream { get; private set; }
-        public string ContentType { get; private set; }
-        public StreamResourceInfo(Stream stream, string contentType) { Stream = stream; ContentType = contentType; }
+        public StreamResourceInfo(Stream stream) { Stream = stream; }
     }
 }
 
@@ -230,11 +226,7 @@ namespace System.Windows.Input
 
 namespace System.Windows.Navigation
 {
-    public sealed class NavigationEventArgs : EventArgs
-    {
-        public Uri Uri { get; private set; }
-        public NavigationEventArgs(Uri uri) { Uri = uri; }
-    }
+    public sealed class NavigationEventArgs : EventArgs { }
 
     public sealed class NavigationService
     {

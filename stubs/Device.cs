@@ -19,11 +19,11 @@ namespace Microsoft.Phone
     public sealed class Device
     {
         // How long the device waits, once its queue is empty, for work posted by the app's own threads.
-        public static int IdleWaitMs = 30;
+        const int IdleWaitMs = 30;
         static readonly List<string> output = new List<string>();
 
         public static Device Current { get; private set; }
-        public Application App { get; private set; }
+        Application app;
         public PhoneApplicationFrame Frame { get; private set; }
         public bool Closed { get; private set; }
         HashSet<FrameworkElement> loaded = new HashSet<FrameworkElement>();
@@ -44,8 +44,8 @@ namespace Microsoft.Phone
             MediaPlayer.State = MediaState.Stopped;
             lock (output) output.Clear();
             var device = Current = new Device();
-            device.App = create();
-            foreach (var service in device.App.ApplicationLifetimeObjects.OfType<IApplicationService>())
+            device.app = create();
+            foreach (var service in device.app.ApplicationLifetimeObjects.OfType<IApplicationService>())
                 service.StartService(new ApplicationServiceContext());
             device.Frame = new PhoneApplicationFrame();
             device.Frame.Navigate(new Uri(firstPage, UriKind.Relative));
@@ -68,13 +68,13 @@ namespace Microsoft.Phone
                 case "turn": Turn((PageOrientation)Enum.Parse(typeof(PageOrientation), arg, true)); break;
                 case "pinch": Pinch(double.Parse(arg, CultureInfo.InvariantCulture)); break;
                 case "wait": Wait(int.Parse(arg, CultureInfo.InvariantCulture)); break;
-                case "quit": Quit(); break;
+                case "quit": Close(); break;
                 default: Log("unknown command: " + line); break;
             }
             return Screen();
         }
 
-        public void Tap(string what)
+        void Tap(string what)
         {
             FrameworkElement target = null;
             int item = -1;
@@ -85,11 +85,11 @@ namespace Microsoft.Phone
             }
             if (target == null) { Log("nothing to tap: " + what); return; }
             if (item >= 0) ((ListBox)target).SelectedIndex = item;
-            for (FrameworkElement e = target; e != null; e = e.Parent) e.RaiseTap(target);
+            for (FrameworkElement e = target; e != null; e = e.Parent) e.RaiseTap();
             Settle();
         }
 
-        public void Bar(string text)
+        void Bar(string text)
         {
             ApplicationBar bar = Frame.Content.ApplicationBar;
             bool shown = bar != null && bar.IsVisible;
@@ -106,27 +106,25 @@ namespace Microsoft.Phone
             Settle();
         }
 
-        public void Back() { Frame.GoBack(); Settle(); }
+        void Back() { Frame.GoBack(); Settle(); }
 
-        public void Turn(PageOrientation o)
+        void Turn(PageOrientation o)
         {
             if (Frame.Content.Supports(o)) Frame.Content.Turn(o);
             else Log("the page does not turn to " + o);
             Settle();
         }
 
-        public void Pinch(double ratio) { GestureService.GetGestureListener(Frame.Content).Pinch(ratio); Settle(); }
+        void Pinch(double ratio) { GestureService.GetGestureListener(Frame.Content).Pinch(ratio); Settle(); }
 
-        public void Wait(int ms) { Dispatcher.Current.Advance(Dispatcher.Current.Now + ms); Settle(); }
-
-        public void Quit() { Close(); }
+        void Wait(int ms) { Dispatcher.Current.Advance(Dispatcher.Current.Now + ms); Settle(); }
 
         internal void Close()
         {
             if (Closed) return;
             Closed = true;
-            foreach (var service in App.ApplicationLifetimeObjects.OfType<PhoneApplicationService>()) service.RaiseClosing();
-            foreach (var service in App.ApplicationLifetimeObjects.OfType<IApplicationService>()) service.StopService();
+            foreach (var service in app.ApplicationLifetimeObjects.OfType<PhoneApplicationService>()) service.RaiseClosing();
+            foreach (var service in app.ApplicationLifetimeObjects.OfType<IApplicationService>()) service.StopService();
         }
 
         static bool Same(string a, string b) { return string.Equals(a, b, StringComparison.OrdinalIgnoreCase); }

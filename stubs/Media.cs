@@ -25,7 +25,6 @@ namespace System.Windows.Media
     public sealed class SolidColorBrush : Brush
     {
         public Color Color { get; set; }
-        public SolidColorBrush() { }
         public SolidColorBrush(Color color) { Color = color; }
     }
 
@@ -182,7 +181,6 @@ namespace System.Windows.Threading
         Dispatcher.Alarm alarm;
         public TimeSpan Interval { get; set; }
         public event EventHandler Tick;
-        public bool IsEnabled { get { return alarm != null; } }
 
         public void Start()
         {

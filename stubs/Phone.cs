@@ -12,7 +12,7 @@ using System.Windows.Navigation;
 
 namespace Microsoft.Phone.Controls
 {
-    public enum PageOrientation { None = 0, Portrait = 1, Landscape = 2, PortraitUp = 5, PortraitDown = 9, LandscapeLeft = 18, LandscapeRight = 34 }
+    public enum PageOrientation { Portrait = 1, Landscape = 2, LandscapeLeft = 18, LandscapeRight = 34 }
     public enum SupportedPageOrientation { Portrait = 1, Landscape = 2, PortraitOrLandscape = 3 }
 
     public sealed class OrientationChangedEventArgs : EventArgs
@@ -60,7 +60,7 @@ namespace Microsoft.Phone.Controls
                 back.Push(Content);
                 Content.RaiseUnloaded();
             }
-            Show(page, uri);
+            Show(page);
             return true;
         }
 
@@ -76,16 +76,16 @@ namespace Microsoft.Phone.Controls
                 return;
             }
             Content.RaiseUnloaded();
-            Show(back.Pop(), null);
+            Show(back.Pop());
         }
 
-        void Show(PhoneApplicationPage page, Uri uri)
+        void Show(PhoneApplicationPage page)
         {
             PhoneApplicationPage old = Content;
             page.NavigationService = new NavigationService(this);
             Content = page;
             if (old != null && page.Orientation != old.Orientation && page.Supports(old.Orientation)) page.Turn(old.Orientation);
-            page.OnNavigatedTo(new NavigationEventArgs(uri));
+            page.OnNavigatedTo(new NavigationEventArgs());
         }
     }
 

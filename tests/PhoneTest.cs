@@ -1,8 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Windows;
 using Microsoft.Phone;
 using telvanor;
@@ -44,17 +44,19 @@ namespace tests
             return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
 
-        // The board of a game as tile numbers, rows split by '/', 0 for an empty cell.
+        // The tile numbers of a game's cells, row by row, 0 for an empty cell.
+        protected static IEnumerable<int> Tiles(IGameBase game)
+        {
+            for (int r = 0; r < game.Rows(); r++)
+                for (int c = 0; c < game.Cols(); c++)
+                    yield return ((sliderBoardCell)game.GetCell(r, c)).tilen;
+        }
+
+        // The board as its tile numbers, rows split by '/'.
         protected static string Board(IGameBase game)
         {
-            var sb = new StringBuilder();
-            for (int r = 0; r < game.Rows(); r++)
-            {
-                if (r > 0) sb.Append('/');
-                for (int c = 0; c < game.Cols(); c++)
-                    sb.Append(((sliderBoardCell)game.GetCell(r, c)).tilen);
-            }
-            return sb.ToString();
+            List<int> tiles = Tiles(game).ToList();
+            return string.Join("/", Enumerable.Range(0, game.Rows()).Select(r => string.Concat(tiles.Skip(r * game.Cols()).Take(game.Cols()))));
         }
 
         protected static string Board() { return Board(MainPage.gbase); }

@@ -184,12 +184,5 @@ namespace tests
             }
             return set;
         }
-
-        static IEnumerable<int> Tiles(IGameBase game)
-        {
-            for (int r = 0; r < game.Rows(); r++)
-                for (int c = 0; c < game.Cols(); c++)
-                    yield return ((sliderBoardCell)game.GetCell(r, c)).tilen;
-        }
     }
 }
