@@ -31,9 +31,12 @@ namespace Microsoft.Phone
 
         public static void Log(string line) { lock (output) output.Add(line); }
 
+        // Where a content file the app ships ("/Images/x.png", "Sounds/y.wav") lies.
+        internal static string ContentPath(string name) { return Path.Combine(AppContext.BaseDirectory, name.TrimStart('/')); }
+
         internal static void CheckFile(Uri uri, string what)
         {
-            if (!File.Exists(Path.Combine(AppContext.BaseDirectory, uri.OriginalString.TrimStart('/')))) Log(what + uri.OriginalString);
+            if (!File.Exists(ContentPath(uri.OriginalString))) Log(what + uri.OriginalString);
         }
 
         // A fresh start of the app, as after the phone was switched on: the store is read anew.

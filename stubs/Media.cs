@@ -45,8 +45,7 @@ namespace System.Windows.Media.Imaging
         public BitmapImage(Uri uri)
         {
             UriSource = uri;
-            if (!File.Exists(Path.Combine(AppContext.BaseDirectory, uri.OriginalString.TrimStart('/'))))
-                Microsoft.Phone.Device.Log("missing image: " + uri.OriginalString);
+            Microsoft.Phone.Device.CheckFile(uri, "missing image: ");
         }
     }
     public sealed class WriteableBitmap : ImageSource { }

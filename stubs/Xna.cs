@@ -14,7 +14,7 @@ namespace Microsoft.Xna.Framework
     // The app's content files, shipped beside it.
     public static class TitleContainer
     {
-        public static Stream OpenStream(string name) { return File.OpenRead(Path.Combine(AppContext.BaseDirectory, name)); }
+        public static Stream OpenStream(string name) { return File.OpenRead(Device.ContentPath(name)); }
     }
 }
 
@@ -50,7 +50,7 @@ namespace Microsoft.Xna.Framework.Media
         internal string Name;
         public static Song FromUri(string name, Uri uri)
         {
-            if (!File.Exists(Path.Combine(AppContext.BaseDirectory, uri.OriginalString.TrimStart('/')))) throw new FileNotFoundException(uri.OriginalString);
+            if (!File.Exists(Device.ContentPath(uri.OriginalString))) throw new FileNotFoundException(uri.OriginalString);
             return new Song { Name = uri.OriginalString };
         }
     }
