@@ -68,9 +68,9 @@ namespace Microsoft.Phone
                 case "tap": Tap(arg); break;
                 case "bar": Bar(arg); break;
                 case "back": Back(); break;
-                case "turn": Turn((PageOrientation)Enum.Parse(typeof(PageOrientation), arg, true)); break;
-                case "pinch": Pinch(double.Parse(arg, CultureInfo.InvariantCulture)); break;
-                case "wait": Wait(int.Parse(arg, CultureInfo.InvariantCulture)); break;
+                case "turn": if (Enum.TryParse(arg, true, out PageOrientation o)) Turn(o); else Log("bad argument: " + line); break;
+                case "pinch": if (double.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out double r)) Pinch(r); else Log("bad argument: " + line); break;
+                case "wait": if (int.TryParse(arg, NumberStyles.Integer, CultureInfo.InvariantCulture, out int ms)) Wait(ms); else Log("bad argument: " + line); break;
                 case "quit": Close(); break;
                 default: Log("unknown command: " + line); break;
             }
