@@ -975,12 +975,12 @@ namespace telvanor
 					{			
 						IsolatedStorageFile.GetUserStoreForApplication().DeleteFile(Loc.cLd(917));
 						IsolatedStorageFile.GetUserStoreForApplication().DeleteFile(Loc.cLd(1418));
-						Data.Reset();		
-						Data.Save();
 					}
 					catch( Exception)
 					{
 					}
+					Data.Reset();
+					Data.Save();
 				}
 			}
 		}
@@ -1119,7 +1119,8 @@ namespace telvanor
 						
 			this.YNB.Visibility=Visibility.Visible;
 		
-			this.bGrid.Visibility=Visibility.Collapsed;
+			if (this.bGrid!=null)
+				this.bGrid.Visibility=Visibility.Collapsed;
 			this.ApplicationBar.IsVisible = false;		
 			if(usrData==Loc.cLd(1460))
 			{
@@ -1135,7 +1136,8 @@ namespace telvanor
 		private void YNHide()
 		{
 			YNB.Visibility=Visibility.Collapsed;
-			bGrid.Visibility=Visibility.Visible;
+			if (bGrid!=null)
+				bGrid.Visibility=Visibility.Visible;
 			this.ApplicationBar.IsVisible = true;
 		}
 			

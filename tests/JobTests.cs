@@ -233,13 +233,13 @@ namespace tests
             var d = Start();
             string s = d.Do("tap zoomIn");
             Assert.Contains("Grid container [576x852]", s);
-            Assert.Contains("sliderBoardCell c00 [192x192]", s);
+            Assert.Contains("sliderBoardCell c0_0 [192x192]", s);
             Assert.Contains("Grid container [480x710]", d.Do("tap zoomOut"));
 
             Assert.Contains("Grid container [576x852]", d.Do("pinch 1.5"));
             s = d.Do("pinch 0.5");
             Assert.Contains("Grid container [472x702]", s);
-            Assert.Contains("sliderBoardCell c00 [157x157]", s);
+            Assert.Contains("sliderBoardCell c0_0 [157x157]", s);
         }
 
         [Fact]
@@ -273,6 +273,14 @@ namespace tests
             d.Do("tap NoB");
             Assert.True(d.Closed);
             Assert.True(IsolatedStorageFile.GetUserStoreForApplication().FileExists("game.sav"));
+
+            // back while the first game is still loading: the page asks to quit
+            d = Start();
+            d.Frame.Navigate(new System.Uri("/MainPage.xaml", System.UriKind.Relative));
+            var page = d.Frame.Content;
+            bool pressed = false;
+            page.LayoutUpdated += (o, e) => { if (!pressed) page.Dispatcher.BeginInvoke(() => d.Do("back")); pressed = true; };
+            Assert.Contains("Button NoB \"quit\"", d.Do("wait 0"));
         }
 
         [Fact]

@@ -31,6 +31,10 @@ namespace tests
             game.Restart();
             Assert.Equal("123/405/786", Board(game));
             Assert.True(game.IsInProgress());
+
+            game.FromSet(Level("0").gset);                      // another level into the same game
+            Assert.Equal(1, game.Select(game.GetCell(2, 2)));
+            Assert.False(game.IsInProgress());
         }
 
         [Fact]

@@ -77,7 +77,7 @@ namespace telvanor
 
             dia = direct = shift = needcount = needcolor = canremovefirst = canremovesecond = triangular = 0;
 
-            bottomtiles = toptiles = diatiles = ischecked = moves = gombra = gomba = 0;
+            bottomtiles = toptiles = diatiles = ischecked = moves = gombra = gomba = cellcount = 0;
 
             cycle=0;
 
@@ -104,6 +104,7 @@ namespace telvanor
             if (set is sliderSet)
             {
                 thisset = set as sliderSet;
+                wasSet = true;
 
                 gowayin = new List<string>();
 
@@ -571,7 +572,7 @@ namespace telvanor
             {
                 for ( j = 0; j < cols; j++ )
                 {
-                    ms.AppendFormat("Board{0}{1}={2}\nBtard{0}{1}={3}\nBnard{0}{1}={4}\n",i,j,
+                    ms.AppendFormat("Board{0}_{1}={2}\nBtard{0}_{1}={3}\nBnard{0}_{1}={4}\n",i,j,
                                     board[i,j].bg,board[i,j].tile,board[i,j].tiles);
 
                 }
@@ -632,7 +633,7 @@ namespace telvanor
                         cell = new sliderBoardCell( i, j );
 
                         ss = new StringBuilder();
-                        ss.AppendFormat("Board{0}{1}", i, j);
+                        ss.AppendFormat("Board{0}_{1}", i, j);
 
                         cbg  = sUtils.FindValueInArray( s, (ss).ToString(), 0, true);
 

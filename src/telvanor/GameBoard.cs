@@ -61,7 +61,7 @@ namespace telvanor
                 for (y = 0; y < c; ++y) {
                     StringBuilder d = new StringBuilder();
                     BoardCell cell = b.GetCell(x, y);
-                    d.AppendFormat("c{0}{1}", x, y);
+                    d.AppendFormat("c{0}_{1}", x, y);
                     cell.Name = d.ToString();
                     cell.ManipulationStarted += new EventHandler<ManipulationStartedEventArgs>(
                         cell_ManipulationStarted);

@@ -201,7 +201,7 @@ namespace telvanor {
         private void reset_bgitem() {
             bgitem = new Rectangle();
             StringBuilder sb = new StringBuilder();
-            sb.AppendFormat("b{0}{1}", row, col);
+            sb.AppendFormat("b{0}_{1}", row, col);
             bgitem.Name = sb.ToString();
             this.Children.Add(bgitem);
         }

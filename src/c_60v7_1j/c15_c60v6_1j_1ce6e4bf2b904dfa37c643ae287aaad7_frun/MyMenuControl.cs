@@ -67,9 +67,9 @@ namespace telvanor
         public void ScrollIndex(int _index)
         {
             int cnt = (int)(menuView.Width / fBox.ItemWidth);
-            int num = cnt > 1 ? _index / cnt : 1;
+            int num = cnt > 1 ? _index / cnt : _index;
 
-            menuView.ScrollToVerticalOffset(fBox.ItemHeight * (num - 1));
+            menuView.ScrollToVerticalOffset(fBox.ItemHeight * num);
         }
 
         public void AddNewItem(MenuItemT item)

@@ -45,10 +45,10 @@ namespace telvanor
                  IsolatedStorageSettingsExtensions.Save<int>(IsolatedStorageSettings.ApplicationSettings, "dsb", dsb);
 			 IsolatedStorageSettingsExtensions.Save<int>(IsolatedStorageSettings.ApplicationSettings, "dsf", dsf);
 
+			IsolatedStorageSettingsExtensions.Save<int>(IsolatedStorageSettings.ApplicationSettings, "DBack", DBack);
+
 			// Save settings to isolated storage. 
 			IsolatedStorageSettings.ApplicationSettings.Save();
-			
-			IsolatedStorageSettingsExtensions.Save<int>(IsolatedStorageSettings.ApplicationSettings, "DBack", DBack);
 		}
 
 		public static void Reset()
@@ -64,7 +64,7 @@ namespace telvanor
 
 			orient = 0;
 			DBack = 1;
-			Colorm = 1;
+			Colorm = 0;
 
             dsb = 2;
             dsf = 1;

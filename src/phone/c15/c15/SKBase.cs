@@ -88,9 +88,9 @@ namespace telvanor
             if (o is CGameSet)
             {
                 CGameSet G = (CGameSet)o;
-                string _s = G.GetSortValue();
+                int _s = G.GetSortNumber();
             
-                return _s.CompareTo(this.GetSortValue());
+                return this.GetSortNumber().CompareTo(_s);
             }
             return 0;
         }
