@@ -25,13 +25,13 @@ namespace telvanor
 		
 	 	private GameBoard board;
 		private Grid bGrid;
-		private ND nd; 
-		private bool iSloadIt=false;			
+		private ND bubbles; 
+		private bool initializePending=false;			
 		private MyMenu menu;
-		string c, g, k;
+		string category, gameName, subcategory;
 		private BoardsList BL;
 		private Border Quest, smsg;
-		private Storyboard order;
+		private Storyboard fade;
 				
         public int Zoom = 0;
         
@@ -62,11 +62,11 @@ namespace telvanor
 
             InitializeComponent();
 
-            this.OrientationChanged_(this.Orientation);
+            this.ApplyOrientation(this.Orientation);
 
             this.titleImg.Source = new BitmapImage(new Uri(Loc.cLd(1843), UriKind.Relative)); 
 
-    		this.Load(true);
+    		this.ShowLoading(true);
 
             this.UpdateLayout();
 
@@ -239,17 +239,17 @@ namespace telvanor
 				da.Duration = new Duration(TimeSpan.FromMilliseconds(20000));
 				da.AutoReverse = false;
  			
-				this.order=new Storyboard();
+				this.fade=new Storyboard();
 			
-				order.Children.Add(da);				
+				fade.Children.Add(da);				
 				
 				Storyboard.SetTarget(da, this.smsg);
 				
 				Storyboard.SetTargetProperty(da, new PropertyPath(UIElement.OpacityProperty));
 			 
-				order.Completed += opa_Completed;
+				fade.Completed += opa_Completed;
 				
-				order.Begin();
+				fade.Begin();
 			}
 		}
 		private void Storyboard1_Completed(object sender, EventArgs e)
@@ -264,10 +264,10 @@ namespace telvanor
 		{
 			if(smsg!=null)
 			{
-				if(order!=null)
+				if(fade!=null)
 				{
-					order.Stop();
-					order=null;
+					fade.Stop();
+					fade=null;
 				}
 				Storyboard1.Stop();
 				if(container.Children.Contains(smsg))
@@ -286,8 +286,8 @@ namespace telvanor
 						mRandom();
 						break;
 					}
-					g=game_next;
-					this.Load(true);
+					gameName=game_next;
+					this.ShowLoading(true);
 					mDB_NewGame();
 					break;
 				case -1:
@@ -305,7 +305,7 @@ namespace telvanor
 				board.UpdateLayout();
 			}
 		}
-		private void OrientationChanged_(PageOrientation PageOrientation)
+		private void ApplyOrientation(PageOrientation PageOrientation)
 		{
 			if(PageOrientation==PageOrientation.Landscape
 				||PageOrientation==PageOrientation.LandscapeLeft
@@ -334,7 +334,7 @@ namespace telvanor
 		private void OnOrientationChanged(object sender, OrientationChangedEventArgs e)
 		{	
 			this.Dispatcher.BeginInvoke(new System.Action(() => {
-				OrientationChanged_(e.Orientation);
+				ApplyOrientation(e.Orientation);
 			
 				if(board!=null)
 					if(this.Zoom==0)
@@ -358,10 +358,10 @@ namespace telvanor
 				board.UpdateLayout();
 			}
 		}
-		private void statii(string f1, string f2)
+		private void ShowInfo(string title, string text)
 		{
 			this.NavigationService.Navigate(new Uri(string.Format(Loc.cLd(1114),
-					A.X.Enc(f1), A.X.Enc(f2)), UriKind.Relative));
+					A.X.Enc(title), A.X.Enc(text)), UriKind.Relative));
 		}
 		
 		public static void DoThreadGame(object param)
@@ -369,7 +369,7 @@ namespace telvanor
 			var a=param as MainPage;
 			a.Dispatcher.BeginInvoke(new System.Action(() =>
 			{
-				MainPage.gbase = a.BL.CreateGame(a.c, a.k, a.g);
+				MainPage.gbase = a.BL.CreateGame(a.category, a.subcategory, a.gameName);
 				if(a.mainH!=null)
 					a.mainH(param, new MainArgs(MainArg.GameLoaded));
 			}));
@@ -384,8 +384,8 @@ namespace telvanor
 			board.Pause=false;
 			oldWinner=0;
 			this.container.Children.Clear();
-			if(this.nd!=null)
-				this.container.Children.Add(this.nd);
+			if(this.bubbles!=null)
+				this.container.Children.Add(this.bubbles);
 
 			this.threadL=new Thread(DoThreadGame);
 			this.threadL.Start(this);
@@ -434,7 +434,7 @@ namespace telvanor
 			if (bGrid!=null)
 				bGrid.Visibility=System.Windows.Visibility.Collapsed;
 				
-			this.Load(true);
+			this.ShowLoading(true);
 			
 			this.UpdateLayout();
 			
@@ -459,9 +459,9 @@ namespace telvanor
 
 	        this.threadM.Start(this);
 		}
-		private void Load(bool O)
+		private void ShowLoading(bool show)
 		{
-			if(O)
+			if(show)
 			{
 				Canvas.SetZIndex(this.titleImg, 255);
 				this.titleImg.Visibility=Visibility.Visible;
@@ -478,7 +478,7 @@ namespace telvanor
 			int l=1;
 			
 			try {
-				l=Convert.ToInt32(this.g);
+				l=Convert.ToInt32(this.gameName);
 			}
 			catch (Exception) {
 				l=1;
@@ -486,7 +486,7 @@ namespace telvanor
 			
 			this.menu.ScrollIndex(l);
 
-			this.Load(false);
+			this.ShowLoading(false);
 			
 			if (this.bGrid!=null)
 			{
@@ -508,14 +508,14 @@ namespace telvanor
 			if (this.board != null)
 			{
 				this.board.Pause=true;
-				if(this.c!=null && this.k!=null)
-					if(this.k.Length>0 && this.c.Length>0)
+				if(this.category!=null && this.subcategory!=null)
+					if(this.subcategory.Length>0 && this.category.Length>0)
 					{
-						result=this.BL.Levels(this.c, this.k);
+						result=this.BL.Levels(this.category, this.subcategory);
 						d=2;
 					}
 			}
-			ShowMenu(d, result, this.g);
+			ShowMenu(d, result, this.gameName);
 		}
 		private void ShowStart()
 		{
@@ -525,13 +525,13 @@ namespace telvanor
 				this.BL = new BoardsList();
 				
 			List<MenuItemT> result = this.BL.Categories();			
-			this.c=result[0].pName;			
+			this.category=result[0].pName;			
 			
-			result=this.BL.SubCategories(this.c);			
-			this.k=result[0].pName;
+			result=this.BL.SubCategories(this.category);			
+			this.subcategory=result[0].pName;
 			
-			result=this.BL.Levels(this.c, this.k);
-			this.g=result[0].pName;
+			result=this.BL.Levels(this.category, this.subcategory);
+			this.gameName=result[0].pName;
 			
 			this.mDB_NewGame();
 		}
@@ -548,18 +548,18 @@ namespace telvanor
 					break;
 				case MainArg.GameLoaded:
 					this.LoadgBoard();
-					this.Load(false);
+					this.ShowLoading(false);
 					break;
 			}
 		}
 
 		private void OnMenuSelected(object sender, MenuReturnArgs e)
 		{
-			this.g =e.Text;
+			this.gameName =e.Text;
 			game_next =e.Next;
 			
 			this.CloseMenu();
-			this.Load(true);
+			this.ShowLoading(true);
 			
 			this.ApplicationBar.IsVisible = false;
 			this.UpdateLayout();
@@ -662,8 +662,8 @@ namespace telvanor
 			board=new GameBoard();
 			board.Pause=false;
 			this.container.Children.Clear();
-			if(this.nd!=null)
-				this.container.Children.Add(this.nd);
+			if(this.bubbles!=null)
+				this.container.Children.Add(this.bubbles);
 				
 			this.bGrid = this.board.CreateGrid(gbase);
 			this.container.Children.Add(this.bGrid); Canvas.SetZIndex(this.bGrid, 3);
@@ -685,7 +685,7 @@ namespace telvanor
 			if(gbase!=null && gbase.IsRandomSupported())
 				mRandom();
 			else
-				statii(AppResources.RANDOM,AppResources.RANDOMNO);
+				ShowInfo(AppResources.RANDOM,AppResources.RANDOMNO);
 		}
 
 		private void OnStateUpdated(object sender, GameBoardArgs e)
@@ -833,7 +833,7 @@ namespace telvanor
 			this.ApplicationBar.IsVisible = true;
 			this.BBar.Visibility=System.Windows.Visibility.Visible;
 			
-			this.Load(false);
+			this.ShowLoading(false);
 		}
 
 		private void HideBar()
@@ -843,21 +843,21 @@ namespace telvanor
 			this.ApplicationBar.Buttons.Clear();
 			this.BBar.Visibility=System.Windows.Visibility.Collapsed;
 			
-			this.Load(false);
+			this.ShowLoading(false);
 		}
 		                                                                                 
 		protected override void OnNavigatedTo(System.Windows.Navigation.NavigationEventArgs e)
 		{
-			this.iSloadIt=true;
+			this.initializePending=true;
 		}
 
         private void MainPage_LayoutUpdated(object sender, EventArgs e)
 		{
-			if (this.iSloadIt)
+			if (this.initializePending)
 			{
-				this.iSloadIt=false;
+				this.initializePending=false;
 				
-				this.Dispatcher.BeginInvoke(InitializeI);
+				this.Dispatcher.BeginInvoke(InitializePage);
 			}
 		}
 	
@@ -985,7 +985,7 @@ namespace telvanor
 			}
 		}
 		
-		private bool CheckD()
+		private bool LoadSavedGame()
 		{
 			List<string> DL;
 			if(gbase==null)
@@ -1003,21 +1003,21 @@ namespace telvanor
 							string ss=isoFileReader.ReadLine();
 							DL.Add(ss);
 						}
-						g=X.AString(DL, Loc.cLd(1498), Loc.cLd(1492), Loc.cLd(1495), true);
-						c=X.AString(DL, Loc.cLd(1509), Loc.cLd(1492), Loc.cLd(1495), true);
-						k=X.AString(DL, Loc.cLd(1528), Loc.cLd(1492), Loc.cLd(1495), true);
+						gameName=X.AString(DL, Loc.cLd(1498), Loc.cLd(1492), Loc.cLd(1495), true);
+						category=X.AString(DL, Loc.cLd(1509), Loc.cLd(1492), Loc.cLd(1495), true);
+						subcategory=X.AString(DL, Loc.cLd(1528), Loc.cLd(1492), Loc.cLd(1495), true);
 						game_next =X.AString(DL, Loc.cLd(1543), Loc.cLd(1492), Loc.cLd(1495), true);
 						
-						if (this.g != "" && this.c != null && this.k != null) {
+						if (this.gameName != "" && this.category != null && this.subcategory != null) {
 							if (this.board != null) {
 								this.board.Clear();
 							}
 							board=new GameBoard();
 							board.Pause=false;
 							this.container.Children.Clear();
-							if(this.nd!=null)
-								this.container.Children.Add(this.nd);
-							gbase = this.BL.CreateGame(this.c, this.k, this.g);
+							if(this.bubbles!=null)
+								this.container.Children.Add(this.bubbles);
+							gbase = this.BL.CreateGame(this.category, this.subcategory, this.gameName);
 
 							if (gbase==null)
 								return false;
@@ -1028,7 +1028,7 @@ namespace telvanor
 							this.container.Children.Add(this.bGrid); Canvas.SetZIndex(this.bGrid, 3);
 							this.board.ResizeElements(this.container.ActualWidth, this.container.ActualHeight);
 							board.stateupdated+= this.OnStateUpdated;
-							g = gbase.GetName();
+							gameName = gbase.GetName();
 							this.RestoreBar();
 							this.LayoutGrid.UpdateLayout();
 							return true;
@@ -1039,9 +1039,9 @@ namespace telvanor
 			return false ;
 		}
 	
-		private void InitializeI()
+		private void InitializePage()
 		{
-			this.Load(true);
+			this.ShowLoading(true);
 
 			Data.Load();
 			this.mDB_ClearVersionFile();
@@ -1084,34 +1084,34 @@ namespace telvanor
 
 			this.LayoutGrid.Background=new SolidColorBrush(Colors.Black);
 			
-			if (Data.Animation==0 && nd!=null)
+			if (Data.Animation==0 && bubbles!=null)
 			{
-				if(this.container.Children.Contains(this.nd))
-					this.container.Children.Remove(this.nd);
-				nd=null;
+				if(this.container.Children.Contains(this.bubbles))
+					this.container.Children.Remove(this.bubbles);
+				bubbles=null;
 			}
 
-			if(nd==null && Data.Animation>0)
-				nd=new ND(20);
+			if(bubbles==null && Data.Animation>0)
+				bubbles=new ND(20);
 				
-			if(nd!=null && !this.container.Children.Contains(this.nd))
+			if(bubbles!=null && !this.container.Children.Contains(this.bubbles))
 			{
-				this.container.Children.Add(this.nd);
-				Canvas.SetZIndex(this.nd, 0);
+				this.container.Children.Add(this.bubbles);
+				Canvas.SetZIndex(this.bubbles, 0);
 			}
 			if (this.board == null)
 			{
-				this.g = "";
-				c="";
-				k="";
-				if(!this.CheckD())
+				this.gameName = "";
+				category="";
+				subcategory="";
+				if(!this.LoadSavedGame())
 					this.ShowStart();
 			}
 			else
 			{
 				this.board.UpdateLayout();
 			}
-			this.Load(false);
+			this.ShowLoading(false);
 		}
 		private void YNShow(string usrData)
 		{
