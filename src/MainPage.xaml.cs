@@ -420,7 +420,7 @@ namespace telvanor
 										
 				a.menu.menuView.Loaded+=a.lb_Loaded;
 				
-				a.menu.OnCliсked+=a.OnMenuSelected;
+				a.menu.OnClicked+=a.OnMenuSelected;
 			}));
 		}
 		private void ShowMenu(int start,List<MenuItemT> RL,string special="")

@@ -17,7 +17,7 @@ namespace telvanor
         public WrapPanel fBox;
 
         public delegate void MenuReturn(object sender, MenuReturnArgs e);
-        public event MenuReturn OnCliсked;
+        public event MenuReturn OnClicked;
 
         public int lastIndex;
 
@@ -92,8 +92,8 @@ namespace telvanor
                     }
                 }
 
-                if (OnCliсked != null && item.Accessible && !item.pLocked)
-                    OnCliсked(sender, new telvanor.MenuReturnArgs(item.pName, nextItemName));
+                if (OnClicked != null && item.Accessible && !item.pLocked)
+                    OnClicked(sender, new telvanor.MenuReturnArgs(item.pName, nextItemName));
             }
         }
 
