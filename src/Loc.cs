@@ -5,7 +5,7 @@ namespace telvanor
     /// </summary>
     public static class Loc
     {
-        public static string cLd(int id)
+        public static string Get(int id)
         {
             switch (id)
             {

@@ -64,7 +64,7 @@ namespace telvanor
 
             this.ApplyOrientation(this.Orientation);
 
-            this.titleImg.Source = new BitmapImage(new Uri(Loc.cLd(1843), UriKind.Relative)); 
+            this.titleImg.Source = new BitmapImage(new Uri(Loc.Get(1843), UriKind.Relative)); 
 
     		this.ShowLoading(true);
 
@@ -169,7 +169,7 @@ namespace telvanor
 			
 			TextBlock t=new TextBlock();
 						
-			t.Name=Loc.cLd(1093);
+			t.Name=Loc.Get(1093);
 			
 			b.BorderThickness=new Thickness(0,0,0,0);
 			
@@ -360,8 +360,8 @@ namespace telvanor
 		}
 		private void ShowInfo(string title, string text)
 		{
-			this.NavigationService.Navigate(new Uri(string.Format(Loc.cLd(1114),
-					A.X.Enc(title), A.X.Enc(text)), UriKind.Relative));
+			this.NavigationService.Navigate(new Uri(string.Format(Loc.Get(1114),
+					A.Strings.Enc(title), A.Strings.Enc(text)), UriKind.Relative));
 		}
 		
 		public static void DoThreadGame(object param)
@@ -587,7 +587,7 @@ namespace telvanor
 	
 		private void mAbout_Click(object sender, EventArgs e)
 		{
-			NavigationService.Navigate(new Uri(Loc.cLd(1193), UriKind.Relative));		
+			NavigationService.Navigate(new Uri(Loc.Get(1193), UriKind.Relative));		
 		}
 		private void question_Click(object sender, EventArgs e)
 		{
@@ -645,7 +645,7 @@ namespace telvanor
 		private void restart_Click(object sender, EventArgs e)
 		{
 			if(gbase!=null)
-				YNShow(Loc.cLd(1216));
+				YNShow(Loc.Get(1216));
 		}
 		private void mRandom()
 		{
@@ -714,7 +714,7 @@ namespace telvanor
 
 		private void mSettings_Click(object sender, EventArgs e)
 		{
-			NavigationService.Navigate(new Uri(Loc.cLd(1231), UriKind.Relative));		
+			NavigationService.Navigate(new Uri(Loc.Get(1231), UriKind.Relative));		
 		}
 		private void RestoreMenu()
 		{			
@@ -737,19 +737,19 @@ namespace telvanor
 			this.ApplicationBar.BackgroundColor = System.Windows.Media.Color.FromArgb(255, 0, 0, 0);
             this.ApplicationBar.ForegroundColor = System.Windows.Media.Color.FromArgb(255, 255, 255, 255);
 
-            this.appBarSelect1 = new ApplicationBarIconButton(new Uri(Loc.cLd(1268), UriKind.Relative));
+            this.appBarSelect1 = new ApplicationBarIconButton(new Uri(Loc.Get(1268), UriKind.Relative));
             this.appBarSelect1.Click += this.new_Click;
 			this.appBarSelect1.Text=AppResources.LEVELS;
 
-            this.appBarRestart = new ApplicationBarIconButton(new Uri(Loc.cLd(1305), UriKind.Relative));
+            this.appBarRestart = new ApplicationBarIconButton(new Uri(Loc.Get(1305), UriKind.Relative));
             this.appBarRestart.Click += this.restart_Click;
 			this.appBarRestart.Text=AppResources.RESTART;
 
-            this.appBarUndo = new ApplicationBarIconButton(new Uri(Loc.cLd(1344), UriKind.Relative));
+            this.appBarUndo = new ApplicationBarIconButton(new Uri(Loc.Get(1344), UriKind.Relative));
             this.appBarUndo.Click += this.undo_Click;
 			this.appBarUndo.Text=AppResources.UNDO;
 
-            this.appBarHelp = new ApplicationBarIconButton(new Uri(Loc.cLd(1377), UriKind.Relative));
+            this.appBarHelp = new ApplicationBarIconButton(new Uri(Loc.Get(1377), UriKind.Relative));
             this.appBarHelp.Click += this.question_Click;
 			this.appBarHelp.Text=AppResources.HELP;
 			this.appBarMenuRandom = new ApplicationBarMenuItem();
@@ -915,11 +915,11 @@ namespace telvanor
 			Data.Save();
 			
 			if (gbase != null)
-				using (var isoFileStream = IsolatedStorageFile.GetUserStoreForApplication().CreateFile( Loc.cLd(1418)))
+				using (var isoFileStream = IsolatedStorageFile.GetUserStoreForApplication().CreateFile( Loc.Get(1418)))
 					using (var isoFileWriter = new System.IO.StreamWriter(isoFileStream))
 					{
 						StringBuilder sb = new StringBuilder();
-						sb.AppendFormat(Loc.cLd(1437), game_next);
+						sb.AppendFormat(Loc.Get(1437), game_next);
 						sb.Append(gbase.SaveStateToString());
 						isoFileWriter.Write(sb.ToString());
 					}
@@ -952,7 +952,7 @@ namespace telvanor
 				}
 				else
 				{
-					this.YNShow(Loc.cLd(1460));
+					this.YNShow(Loc.Get(1460));
 				}
 				e.Cancel = true;
 			}
@@ -960,21 +960,21 @@ namespace telvanor
         
 		private void mDB_ClearVersionFile()
 		{
-			if (IsolatedStorageFile.GetUserStoreForApplication (). FileExists (Loc.cLd(917)))
+			if (IsolatedStorageFile.GetUserStoreForApplication (). FileExists (Loc.Get(917)))
 			{
 				string showF="";
-				using(var isoFileStream = IsolatedStorageFile.GetUserStoreForApplication().OpenFile(Loc.cLd(917), FileMode.Open))
+				using(var isoFileStream = IsolatedStorageFile.GetUserStoreForApplication().OpenFile(Loc.Get(917), FileMode.Open))
 				{
 					using(var isoFileReader = new StreamReader(isoFileStream))
 						showF=isoFileReader.ReadToEnd();
 				}
-				int ver=X.AString(showF, Loc.cLd(1469), Loc.cLd(1492), Loc.cLd(1495), -1, 0);
+				int ver=Strings.ValueOf(showF, Loc.Get(1469), Loc.Get(1492), Loc.Get(1495), -1, 0);
 				if(ver<mVersion.uf)
 				{
 					try
 					{			
-						IsolatedStorageFile.GetUserStoreForApplication().DeleteFile(Loc.cLd(917));
-						IsolatedStorageFile.GetUserStoreForApplication().DeleteFile(Loc.cLd(1418));
+						IsolatedStorageFile.GetUserStoreForApplication().DeleteFile(Loc.Get(917));
+						IsolatedStorageFile.GetUserStoreForApplication().DeleteFile(Loc.Get(1418));
 					}
 					catch( Exception)
 					{
@@ -989,10 +989,10 @@ namespace telvanor
 		{
 			List<string> DL;
 			if(gbase==null)
-			if(IsolatedStorageFile.GetUserStoreForApplication().FileExists(Loc.cLd(1418)))
+			if(IsolatedStorageFile.GetUserStoreForApplication().FileExists(Loc.Get(1418)))
 			{
 				
-				using(var isoFileStream = IsolatedStorageFile.GetUserStoreForApplication().OpenFile(Loc.cLd(1418), FileMode.Open))
+				using(var isoFileStream = IsolatedStorageFile.GetUserStoreForApplication().OpenFile(Loc.Get(1418), FileMode.Open))
 				{
 					using(var isoFileReader = new StreamReader(isoFileStream))
 					{
@@ -1003,10 +1003,10 @@ namespace telvanor
 							string ss=isoFileReader.ReadLine();
 							DL.Add(ss);
 						}
-						gameName=X.AString(DL, Loc.cLd(1498), Loc.cLd(1492), Loc.cLd(1495), true);
-						category=X.AString(DL, Loc.cLd(1509), Loc.cLd(1492), Loc.cLd(1495), true);
-						subcategory=X.AString(DL, Loc.cLd(1528), Loc.cLd(1492), Loc.cLd(1495), true);
-						game_next =X.AString(DL, Loc.cLd(1543), Loc.cLd(1492), Loc.cLd(1495), true);
+						gameName=Strings.ValueOf(DL, Loc.Get(1498), Loc.Get(1492), Loc.Get(1495), true);
+						category=Strings.ValueOf(DL, Loc.Get(1509), Loc.Get(1492), Loc.Get(1495), true);
+						subcategory=Strings.ValueOf(DL, Loc.Get(1528), Loc.Get(1492), Loc.Get(1495), true);
+						game_next =Strings.ValueOf(DL, Loc.Get(1543), Loc.Get(1492), Loc.Get(1495), true);
 						
 						if (this.gameName != "" && this.category != null && this.subcategory != null) {
 							if (this.board != null) {
@@ -1077,7 +1077,7 @@ namespace telvanor
 			
 			this.YN.Background=new SolidColorBrush(Color.FromArgb(200, 0, 0, 0));
 
-			mUtils.mSound.PlaySound(Loc.cLd(1554), Microsoft.Xna.Framework.Media.MediaPlayer.State==Microsoft.Xna.Framework.Media.MediaState.Playing?0:Data.MusicMode, false, true);
+			mUtils.mSound.PlaySound(Loc.Get(1554), Microsoft.Xna.Framework.Media.MediaPlayer.State==Microsoft.Xna.Framework.Media.MediaState.Playing?0:Data.MusicMode, false, true);
 						
 			if (this.BL == null)
 				this.BL = new BoardsList();
@@ -1122,12 +1122,12 @@ namespace telvanor
 			if (this.bGrid!=null)
 				this.bGrid.Visibility=Visibility.Collapsed;
 			this.ApplicationBar.IsVisible = false;		
-			if(usrData==Loc.cLd(1460))
+			if(usrData==Loc.Get(1460))
 			{
 				this.YesB.Content=AppResources.BM_CANCEL;
 				this.NoB.Content=AppResources.BM_QUIT;
 			}
-			else if(usrData==Loc.cLd(1216))
+			else if(usrData==Loc.Get(1216))
 			{
 				this.NoB.Content=AppResources.BM_RESTART;
 				this.YesB.Content=AppResources.BM_CANCEL;
@@ -1155,9 +1155,9 @@ namespace telvanor
         {
 			string usrData=this.YNB.Tag as string;
 			YNHide();
-			if(usrData==Loc.cLd(1460))
+			if(usrData==Loc.Get(1460))
 				App.Quit();
-			else if(usrData==Loc.cLd(1216))
+			else if(usrData==Loc.Get(1216))
 				mDB_Restart();
 		}
 

@@ -10,7 +10,7 @@ using telvanor;
 
 namespace A
 {
-    public static class X
+    public static class Strings
     {
         public static string Enc(string s)
         {
@@ -21,7 +21,7 @@ namespace A
         /// The number in the part at index (from the end when negative) of text split by split,
         /// without sep and quote around it; def when it is not a number.
         /// </summary>
-        public static int AString(string text, string split, string sep, string quote, int index, int def)
+        public static int ValueOf(string text, string split, string sep, string quote, int index, int def)
         {
             string[] parts = text.Split(new[] { split }, StringSplitOptions.None);
             int value;
@@ -33,7 +33,7 @@ namespace A
         /// The value of the line "key" sep "value" among lines, without quote around it; "" when no line has it.
         /// exact: the whole key must match, else the line only starts with it.
         /// </summary>
-        public static string AString(List<string> lines, string key, string sep, string quote, bool exact)
+        public static string ValueOf(List<string> lines, string key, string sep, string quote, bool exact)
         {
             foreach (string line in lines)
             {
@@ -50,7 +50,7 @@ namespace A
         /// <summary>
         /// The value of the tag name in a level-file line: open name close value open / name close.
         /// </summary>
-        public static string custom_split(this string line, string name, string open, string close)
+        public static string TagValue(this string line, string name, string open, string close)
         {
             return CXML.GetSubstring(line, open + name + close, open + "/" + name + close);
         }
@@ -68,7 +68,7 @@ namespace telvanor
 
         public static string FindValueInArray(List<string> s, string key, string def, bool exact)
         {
-            string value = A.X.AString(s, key, "=", "", exact);
+            string value = A.Strings.ValueOf(s, key, "=", "", exact);
             return value.Length > 0 ? value : def;
         }
 

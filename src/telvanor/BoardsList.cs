@@ -228,27 +228,27 @@ namespace telvanor
                 line = reader.ReadLine();
                 if (line == null)
                     break;
-                var val = line.custom_split(AppResources.sliceChar, AppResources.splitParam1, AppResources.splitParam2);
+                var val = line.TagValue(AppResources.sliceChar, AppResources.splitParam1, AppResources.splitParam2);
                 if (val.Length == 1)
                     continue;
-                val = line.custom_split(AppResources.catChar, AppResources.splitParam1, AppResources.splitParam2);
+                val = line.TagValue(AppResources.catChar, AppResources.splitParam1, AppResources.splitParam2);
                 if (val.Length <= 1) {
-                    val = line.custom_split(AppResources._22, AppResources.splitParam1, AppResources.splitParam2);
+                    val = line.TagValue(AppResources._22, AppResources.splitParam1, AppResources.splitParam2);
                     if (val.Length > 1) {
                         subCatIcon = val;
                     }
                     else {
-                        val = line.custom_split(AppResources._25, AppResources.splitParam1, AppResources.splitParam2);
+                        val = line.TagValue(AppResources._25, AppResources.splitParam1, AppResources.splitParam2);
                         if (val.Length > 1) {
                             category = val;
                         }
                         else {
-                            val = line.custom_split(AppResources._31, AppResources.splitParam1, AppResources.splitParam2);
+                            val = line.TagValue(AppResources._31, AppResources.splitParam1, AppResources.splitParam2);
                             if (val.Length > 1) {
                                 subcat = val;
                             }
                             else {
-                                val = line.custom_split(AppResources._33, AppResources.splitParam1, AppResources.splitParam2);
+                                val = line.TagValue(AppResources._33, AppResources.splitParam1, AppResources.splitParam2);
                                 if (val.Length > 1)
                                     break;
                             }
@@ -297,7 +297,7 @@ namespace telvanor
             do {
                 Str = treader.ReadLine();
                 if (Str != null && Str.Length > 0) {
-                    game = Str.custom_split(AppResources.sliceChar, AppResources.splitParam1, AppResources.splitParam2);
+                    game = Str.TagValue(AppResources.sliceChar, AppResources.splitParam1, AppResources.splitParam2);
                     if (game.Length == 1) {
                         if (game == AppResources._115) {
                             categoryEmpty = 0;
@@ -308,17 +308,17 @@ namespace telvanor
                     }
 
 
-                    game = Str.custom_split(AppResources.catChar, AppResources.splitParam1, AppResources.splitParam2);
+                    game = Str.TagValue(AppResources.catChar, AppResources.splitParam1, AppResources.splitParam2);
                     if (game.Length > 1) {
                         Game = game;
                         continue;
                     }
-                    game = Str.custom_split(AppResources._22, AppResources.splitParam1, AppResources.splitParam2);
+                    game = Str.TagValue(AppResources._22, AppResources.splitParam1, AppResources.splitParam2);
                     if (game.Length > 1) {
                         subCatIcon = game;
                         continue;
                     }
-                    game = Str.custom_split(AppResources._33, AppResources.splitParam1, AppResources.splitParam2);
+                    game = Str.TagValue(AppResources._33, AppResources.splitParam1, AppResources.splitParam2);
                     if (game.Length > 1) {
                         // add to list
                         while (true) {
@@ -342,11 +342,11 @@ namespace telvanor
                             _set = null;
                         }
                     }
-                    game = Str.custom_split(AppResources._25, AppResources.splitParam1, AppResources.splitParam2);
+                    game = Str.TagValue(AppResources._25, AppResources.splitParam1, AppResources.splitParam2);
                     if (game.Length > 1) {
                         Category = game;
                     }
-                    game = Str.custom_split(AppResources._31, AppResources.splitParam1, AppResources.splitParam2);
+                    game = Str.TagValue(AppResources._31, AppResources.splitParam1, AppResources.splitParam2);
                     if (game.Length > 1) {
                         SubCategory = game;
                     }
