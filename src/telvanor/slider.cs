@@ -18,10 +18,10 @@ namespace telvanor
         static int UNDO_SECOND = 1;
         static int UNDO_BOTH = 2;
 
-        private int prevrow;
-        private int prevcol;
+        private int emptyrow;
+        private int emptycol;
         private sliderBoardCell[,] board;
-        private List<string> gowayin;
+        private List<string> movelist;
         private sliderSet thisset;
         private int cycle;
         private System.Random rand;
@@ -43,7 +43,7 @@ namespace telvanor
         private int toptiles;
         private int diatiles;
         private int ischecked;
-        private int gombra;
+        private int unsolved;
         private int gomba;
         private int cellcount;
 
@@ -77,7 +77,7 @@ namespace telvanor
 
             dia = direct = shift = needcount = needcolor = canremovefirst = canremovesecond = triangular = 0;
 
-            bottomtiles = toptiles = diatiles = ischecked = moves = gombra = gomba = cellcount = 0;
+            bottomtiles = toptiles = diatiles = ischecked = moves = unsolved = gomba = cellcount = 0;
 
             cycle=0;
 
@@ -106,7 +106,7 @@ namespace telvanor
                 thisset = set as sliderSet;
                 wasSet = true;
 
-                gowayin = new List<string>();
+                movelist = new List<string>();
 
                 cmn_Init();
 
@@ -173,7 +173,7 @@ namespace telvanor
         {
 
             int i,j,ri,ci;
-            int len = gowayin.Count;
+            int len = movelist.Count;
 
             if ( len>0 )
             {
@@ -181,7 +181,7 @@ namespace telvanor
                 string last;
                 List<string> cmove;
 
-                last = gowayin[ len-1 ];
+                last = movelist[ len-1 ];
                 cmove = sUtils.SplitParams(last, " ");
 
                 i = Convert.ToInt32(cmove[0]);
@@ -194,12 +194,12 @@ namespace telvanor
                 board[ ri, ci ].EmptyCell();
                 board[ i, j ].SetTile(tmp);
 
-                gowayin.RemoveAt( len-1 );
+                movelist.RemoveAt( len-1 );
 
                 moves--;
 
                 ischecked = 1;
-                gombra = 1;
+                unsolved = 1;
             }
 
             return ( len>0 );
@@ -207,8 +207,8 @@ namespace telvanor
 
         public override int GetResult ()
         {
-            if ( gombra==0) ischecked=0;
-            if ( gombra!=0)
+            if ( unsolved==0) ischecked=0;
+            if ( unsolved!=0)
                 return 0;
             else
                 return 1;
@@ -220,7 +220,7 @@ namespace telvanor
             int prev;
             int ctr;
 
-            bottomtiles = toptiles = diatiles = ischecked = gombra = gomba = 0;
+            bottomtiles = toptiles = diatiles = ischecked = unsolved = gomba = 0;
 
             prev = 1;
             for ( i = 0; i < rows; i++ )
@@ -233,13 +233,13 @@ namespace telvanor
                     {
                         ctr = board[i,j].tilen;
                         if ( ctr != prev && prev!=cellcount )
-                            gombra = 1;
+                            unsolved = 1;
                         if ( ctr!=TILE_NONE ) // It means a filled cell
                         {
                             toptiles++;
                             bottomtiles++;
                         }
-                        if (WillItBeRemoved(i,j)>0)
+                        if (CanMove(i,j)>0)
                         {
                             ischecked++;
                         }
@@ -273,50 +273,50 @@ namespace telvanor
             return x.ToString();
         }
 
-        int WillItBeRemoved( int r, int c )
+        int CanMove( int r, int c )
         {
 
             if ( r-1 >= 0 && board[ r-1, c ].tile == TILE_NONE && board[ r-1, c ].bg!=BG_GROUND  )
             {
-                prevrow = r-1;
-                prevcol = c;
+                emptyrow = r-1;
+                emptycol = c;
                 return 1;
             }
 
             if ( r+1 < rows && board[ r+1, c ].tile == TILE_NONE && board[ r+1, c ].bg!=BG_GROUND )
             {
-                prevrow = r+1;
-                prevcol = c;
+                emptyrow = r+1;
+                emptycol = c;
                 return 1;
             }
 
             if ( c-1 >=0 && board[ r, c-1 ].tile == TILE_NONE && board[ r, c-1 ].bg!=BG_GROUND )
             {
-                prevrow = r;
-                prevcol = c-1;
+                emptyrow = r;
+                emptycol = c-1;
                 return 1;
             }
 
             if ( c+1 < cols && board[ r, c+1 ].tile == TILE_NONE && board[ r, c+1 ].bg!=BG_GROUND )
             {
-                prevrow = r;
-                prevcol = c+1;
+                emptyrow = r;
+                emptycol = c+1;
                 return 1;
             }
 
             return 0;
         }
 
-        int RemovePeg( int r, int c )
+        int MoveTile( int r, int c )
         {
 
             StringBuilder myMove= new StringBuilder();
 
-            board[ prevrow, prevcol ].SetTile( board[r,c].tiles );
+            board[ emptyrow, emptycol ].SetTile( board[r,c].tiles );
             board[ r, c ].EmptyCell();
 
-            myMove.AppendFormat("{0} {1} {2} {3}",r,c,prevrow,prevcol);
-            gowayin.Add( ( myMove ).ToString( ) );
+            myMove.AppendFormat("{0} {1} {2} {3}",r,c,emptyrow,emptycol);
+            movelist.Add( ( myMove ).ToString( ) );
             moves++;
 
             return 1;
@@ -505,7 +505,7 @@ namespace telvanor
                 }
             }
 
-            gowayin = new List<string>();
+            movelist = new List<string>();
             moves = 0;
 
             return true;
@@ -529,9 +529,9 @@ namespace telvanor
                 int r = scell.row;
                 int c = scell.col;
 
-                if ( scell.bg!=BG_GROUND && WillItBeRemoved(r, c)>0 && cycle==0)
+                if ( scell.bg!=BG_GROUND && CanMove(r, c)>0 && cycle==0)
                 {
-                    RemovePeg(r, c);
+                    MoveTile(r, c);
                     GetState();
                     moved = true;
                 }
@@ -579,10 +579,10 @@ namespace telvanor
             }
 
             ms.AppendFormat("MemMoves={0}\n", moves);
-            ms.AppendFormat("MemMove={0}\n", gowayin.Count );
-            for ( k = 0; k < gowayin.Count; k++ )
+            ms.AppendFormat("MemMove={0}\n", movelist.Count );
+            for ( k = 0; k < movelist.Count; k++ )
             {
-                ms.AppendFormat("Move{0}={1}\n",k, gowayin[k]);
+                ms.AppendFormat("Move{0}={1}\n",k, movelist[k]);
             }
 
             return (ms).ToString();
@@ -614,7 +614,7 @@ namespace telvanor
                 rndscramble=loadedrndscramble;
 
                 moves=loadedmoves;
-                gowayin = new List<string>();
+                movelist = new List<string>();
 
                 StringBuilder ss;
                 int i,j;
@@ -666,7 +666,7 @@ namespace telvanor
                     movestring = sUtils.FindValueInArray( s, (ss).ToString(), "", true);
                     if ( movestring.Length>1 )
                     {
-                        gowayin.Add( movestring );
+                        movelist.Add( movestring );
                     }
 
                 }
