@@ -25,7 +25,7 @@ namespace telvanor
 		
 	 	private GameBoard board;
 		private Grid bGrid;
-		private ND bubbles; 
+		private Bubbles bubbles; 
 		private bool initializePending=false;			
 		private MyMenu menu;
 		string category, gameName, subcategory;
@@ -1092,7 +1092,7 @@ namespace telvanor
 			}
 
 			if(bubbles==null && Data.Animation>0)
-				bubbles=new ND(20);
+				bubbles=new Bubbles(20);
 				
 			if(bubbles!=null && !this.container.Children.Contains(this.bubbles))
 			{

@@ -69,7 +69,7 @@ namespace tests
 
         protected static string[] Bubbles(string screen)
         {
-            return screen.Split('\n').Where(l => l.Trim().StartsWith("MD @")).ToArray();
+            return screen.Split('\n').Where(l => l.Trim().StartsWith("Bubble @")).ToArray();
         }
     }
 }
