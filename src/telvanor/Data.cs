@@ -72,45 +72,31 @@ namespace telvanor
 
 		public static bool Load()
 		{
-			bool flag = false;
+			customcolor = IsolatedStorageSettingsExtensions.Load<string>(IsolatedStorageSettings.ApplicationSettings, "customcolor", customcolor);
 
-			string s1 = IsolatedStorageSettingsExtensions.Load<string>(IsolatedStorageSettings.ApplicationSettings, "customcolor", customcolor);
-			customcolor = s1;
+			customimage = IsolatedStorageSettingsExtensions.Load<string>(IsolatedStorageSettings.ApplicationSettings, "customimage", customimage);
 
-			String image = IsolatedStorageSettingsExtensions.Load<string>(IsolatedStorageSettings.ApplicationSettings, "customimage", customimage);
-			customimage = image;
-
-			uint tn = IsolatedStorageSettingsExtensions.Load<uint>(IsolatedStorageSettings.ApplicationSettings, "customcolort", customcolort);
-			customcolort = tn;
+			customcolort = IsolatedStorageSettingsExtensions.Load<uint>(IsolatedStorageSettings.ApplicationSettings, "customcolort", customcolort);
 			
-			string sl = IsolatedStorageSettingsExtensions.Load<string>(IsolatedStorageSettings.ApplicationSettings, "s_lang", CultureInfo.CurrentCulture.Name);
-			s_lang = sl;
+			s_lang = IsolatedStorageSettingsExtensions.Load<string>(IsolatedStorageSettings.ApplicationSettings, "s_lang", CultureInfo.CurrentCulture.Name);
 			
-			int smode = IsolatedStorageSettingsExtensions.Load<int>(IsolatedStorageSettings.ApplicationSettings, "SoundMode", SoundMode);
-			SoundMode = smode;
+			SoundMode = IsolatedStorageSettingsExtensions.Load<int>(IsolatedStorageSettings.ApplicationSettings, "SoundMode", SoundMode);
 
-			int mmode = IsolatedStorageSettingsExtensions.Load<int>(IsolatedStorageSettings.ApplicationSettings, "MusicMode", MusicMode);
-			MusicMode = mmode;
+			MusicMode = IsolatedStorageSettingsExtensions.Load<int>(IsolatedStorageSettings.ApplicationSettings, "MusicMode", MusicMode);
 
-			int anim = IsolatedStorageSettingsExtensions.Load<int>(IsolatedStorageSettings.ApplicationSettings, "Animation", Animation);
-			Animation = anim;
+			Animation = IsolatedStorageSettingsExtensions.Load<int>(IsolatedStorageSettings.ApplicationSettings, "Animation", Animation);
 			
-			int ort = IsolatedStorageSettingsExtensions.Load<int>(IsolatedStorageSettings.ApplicationSettings, "orient", orient);
-			orient = ort;
+			orient = IsolatedStorageSettingsExtensions.Load<int>(IsolatedStorageSettings.ApplicationSettings, "orient", orient);
 			
-			int back = IsolatedStorageSettingsExtensions.Load<int>(IsolatedStorageSettings.ApplicationSettings, "DBack", DBack);
-			DBack = back;
+			DBack = IsolatedStorageSettingsExtensions.Load<int>(IsolatedStorageSettings.ApplicationSettings, "DBack", DBack);
 			
-			int color = IsolatedStorageSettingsExtensions.Load<int>(IsolatedStorageSettings.ApplicationSettings, "Colorm", Colorm);
-			Colorm = color;
+			Colorm = IsolatedStorageSettingsExtensions.Load<int>(IsolatedStorageSettings.ApplicationSettings, "Colorm", Colorm);
 
-            int sb = IsolatedStorageSettingsExtensions.Load<int>(IsolatedStorageSettings.ApplicationSettings, "dsb", dsb);
-            dsb = sb;
+            dsb = IsolatedStorageSettingsExtensions.Load<int>(IsolatedStorageSettings.ApplicationSettings, "dsb", dsb);
 
-            int sf = IsolatedStorageSettingsExtensions.Load<int>(IsolatedStorageSettings.ApplicationSettings, "dsf", dsf);
-            dsf = sf;
+            dsf = IsolatedStorageSettingsExtensions.Load<int>(IsolatedStorageSettings.ApplicationSettings, "dsf", dsf);
 
-            return flag;
+            return false;
 		}
 	}
 }

@@ -88,9 +88,7 @@ namespace telvanor
             if (o is CGameSet)
             {
                 CGameSet G = (CGameSet)o;
-                int _s = G.GetSortNumber();
-            
-                return this.GetSortNumber().CompareTo(_s);
+                return this.GetSortNumber().CompareTo(G.GetSortNumber());
             }
             return 0;
         }

@@ -140,8 +140,8 @@ namespace telvanor
             foreach (UIElement e in boardgrid.Children) {
                 #region resize the cell
                 if (e is BoardCell) {
-                    BoardCell zzz = e as BoardCell;
-                    zzz.Resize(v);
+                    BoardCell cell = e as BoardCell;
+                    cell.Resize(v);
                 }
                 #endregion
             }

@@ -87,7 +87,7 @@ namespace telvanor {
             item.BorderBrush = new SolidColorBrush(Color.FromArgb(255,255,255,255));
             item.BorderThickness = new Thickness(4, 4, 4, 4);
             this.Background = new SolidColorBrush(Color.FromArgb(0, 0, 0, 0));
-            bgitem.Fill = (Brush) new SolidColorBrush(
+            bgitem.Fill = new SolidColorBrush(
                 Color.FromArgb(200, 128, 128, 128));
             Show();
         }
@@ -184,8 +184,6 @@ namespace telvanor {
         /// </summary>
         private void reset_item() {
             item = new Border();
-            StringBuilder cn = new StringBuilder();
-            cn.AppendFormat("r{0}{1}", row, col);
             item.HorizontalAlignment = HorizontalAlignment.Center;
             item.VerticalAlignment = VerticalAlignment.Center;
             text = new TextBlock();

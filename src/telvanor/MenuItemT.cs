@@ -106,7 +106,7 @@ namespace telvanor
         {
             if (pName != null)
             {
-                return (string)pName;
+                return pName;
             }
             return "MenuItemT";
         }
