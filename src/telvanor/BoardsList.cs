@@ -144,11 +144,11 @@ namespace telvanor
             return item;
         }
 
-        public void AddLevel(string gcat, string scat, CGameSet level)
+        public void AddLevel(string cat, string scat, CGameSet level)
         {
-            var item = GetLevel(gcat, scat, level.GetName());
+            var item = GetLevel(cat, scat, level.GetName());
             if (item == null) {
-                var scategory = AddSubCategory(gcat, scat, level.icon);
+                var scategory = AddSubCategory(cat, scat, level.icon);
                 var count = scategory.glist.Count;
                 if (count > 0) {
                     scategory.glist[count - 1].set.next = level.GetName();
@@ -172,13 +172,13 @@ namespace telvanor
             return Result;
         }
 
-        public GSTreeItem GetSubCategory(string gname, string gcat)
+        public GSTreeItem GetSubCategory(string cat, string subcat)
         {
             GSTreeItem ret = null;
-            var category = GetCategory(gname);
+            var category = GetCategory(cat);
             if (category != null) {
                 var item = from c in category.glist.Cast<GSTreeItem>()
-                           where c.name == gcat
+                           where c.name == subcat
                            select c;
                 if (item.Count() > 0) {
                     var subCategory = item.ElementAt(0);
@@ -190,10 +190,10 @@ namespace telvanor
             return ret;
         }
 
-        public GSTreeItem GetLevel(string gcat, string scat, string level)
+        public GSTreeItem GetLevel(string cat, string scat, string level)
         {
             GSTreeItem ret = null;
-            var subCategory = GetSubCategory(gcat, scat);
+            var subCategory = GetSubCategory(cat, scat);
             if (subCategory != null) {
                 var item = from c in subCategory.glist.Cast<GSTreeItem>()
                            where c.name == level
@@ -285,13 +285,13 @@ namespace telvanor
             string Str;
             string Category;
             string SubCategory;
-            string Game;
+            string GameType;
             string subCatIcon;
             string game;
 
             Category = "";
             SubCategory = "";
-            Game = "";
+            GameType = "";
             subCatIcon = "";
             game = "";
             do {
@@ -310,7 +310,7 @@ namespace telvanor
 
                     game = Str.TagValue(AppResources.catChar, AppResources.splitParam1, AppResources.splitParam2);
                     if (game.Length > 1) {
-                        Game = game;
+                        GameType = game;
                         continue;
                     }
                     game = Str.TagValue(AppResources._22, AppResources.splitParam1, AppResources.splitParam2);
@@ -323,7 +323,7 @@ namespace telvanor
                         // add to list
                         while (true) {
                             if (_set == null) {
-                                if (Game == AppResources._100) {
+                                if (GameType == AppResources._100) {
                                     _set = new sliderSet();
                                     _set.SetName(Str);
                                 }
@@ -371,12 +371,12 @@ namespace telvanor
             return counter;
         }
 
-        public IGameBase CreateGame(string game, string subcat, string name)
+        public IGameBase CreateGame(string category, string subcat, string name)
         {
             
             GSTreeItem gsub = null;
             if (name == null || name.Length == 0 || name == AppResources.RANDOM) {
-                var gcat = GetCategory(game);
+                var gcat = GetCategory(category);
                 if (gcat != null && gcat.glist != null) {
                     gcat = gcat.glist[0];       // subCategory
                     if (gcat != null && gcat.glist != null) {
@@ -387,12 +387,12 @@ namespace telvanor
                 }
             }
             else {
-                gsub = GetLevel(game, subcat, name);
+                gsub = GetLevel(category, subcat, name);
                 if(gsub == null) {
-                    var gcat = GetSubCategory(game, subcat);
+                    var gcat = GetSubCategory(category, subcat);
                     if (gcat != null) {
                         LoadDefault(gcat.file);
-                        gsub = GetLevel(game, subcat, name);
+                        gsub = GetLevel(category, subcat, name);
                     }
                 }
             }

@@ -42,7 +42,7 @@ namespace telvanor
         public int t4;
         public int t5;
         public int t6;
-        public static int nmm;
+        public static int unnamedCount;
 
         public System.Collections.Generic.List<string> name;
         public System.Collections.Generic.List<string> description;
@@ -127,7 +127,7 @@ namespace telvanor
                 }
                 else
                 {
-                    name.Add(String.Format("Game {0}", CGameSet.nmm++));
+                    name.Add(String.Format("Game {0}", CGameSet.unnamedCount++));
                 }
             }
         
