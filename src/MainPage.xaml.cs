@@ -418,7 +418,7 @@ namespace telvanor
 					a.menu.AddNewItem(a.RL[i]);
 				}
 										
-				a.menu.menuView.Loaded+=a.lb_Loaded;
+				a.menu.menuView.Loaded+=a.menuView_Loaded;
 				
 				a.menu.OnClicked+=a.OnMenuSelected;
 			}));
@@ -473,7 +473,7 @@ namespace telvanor
 				this.progBar.Visibility=Visibility.Collapsed;
 			}
 		}
-		private void lb_Loaded(object sender, RoutedEventArgs e)
+		private void menuView_Loaded(object sender, RoutedEventArgs e)
 		{
 			int l=1;
 			
